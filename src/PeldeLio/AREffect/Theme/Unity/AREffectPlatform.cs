@@ -140,16 +140,3 @@ namespace PeldeLio.AREffect.Theme.Unity
 		void OnEvent(AREffectClient.AREffectEvent.Type type);
 	}
 } // namespace PeldeLio.AREffect.Theme.Unity
-
-namespace PeldeLio.AREffect.Theme.Unity
-{
-	/// <summary>Interface for  sending and receiving messages</summary>
-	public interface IReceiver
-	{
-		/// <summary>Method for receiving messages</summary>
-		/// <param name="sender">GameObject that has called the method</param>
-		/// <param name="message">Message text</param>
-		/// <param name="param">Message parameter</param>
-		void OnReceiveMessage(GameObject sender, string message, float[] param);
-	}
-}

@@ -32,6 +32,7 @@ namespace PeldeLio.AREffect.Theme.Unity
             if (FixMode != -1)
             {
                 mMode = FixMode;
+                NowMode = mMode;
                 return;
             }
             mMode = PlayerPrefs.GetInt("prevMode");
