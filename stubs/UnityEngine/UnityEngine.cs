@@ -240,20 +240,27 @@ namespace UnityEngine
             frame++;
             foreach (MonoBehaviour behaviour in Behaviours(GameObject.Live()).Where(b => !b.awoken))
             {
-                Run(behaviour, "Awake", () => behaviour.awoken = true);
+                if (Active(behaviour))
+                {
+                    behaviour.awoken = true;
+                    Send(behaviour, "Awake");
+                }
             }
             foreach (MonoBehaviour behaviour in Behaviours(GameObject.Live()).Where(b => b.awoken && !b.started))
             {
-                Run(behaviour, "Start", () => behaviour.started = true);
-            }
-            Camera main = Camera.main;
-            List<GameObject> camera = main ? new List<GameObject> { main.gameObject } : new List<GameObject>();
-            foreach (string message in new[] { "Update", "OnGUI", "OnPreRender", "OnPostRender" })
-            {
-                foreach (MonoBehaviour behaviour in Behaviours(message.EndsWith("Render") ? camera : GameObject.Live()).Where(b => b.started))
+                if (Active(behaviour))
                 {
-                    Run(behaviour, message, () => { });
+                    behaviour.started = true;
+                    Send(behaviour, "Start");
                 }
+            }
+            Run(GameObject.Live(), "Update");
+            Run(GameObject.Live(), "OnGUI");
+            Camera main = Camera.main;
+            if (main)
+            {
+                Run(new List<GameObject> { main.gameObject }, "OnPreRender");
+                Run(new List<GameObject> { main.gameObject }, "OnPostRender");
             }
             foreach (Routine routine in routines.ToList())
             {
@@ -282,11 +289,16 @@ namespace UnityEngine
             return objects.SelectMany(g => g.GetComponents<MonoBehaviour>()).ToList();
         }
 
-        private static void Run(MonoBehaviour behaviour, string message, Action before)
+        private static bool Active(MonoBehaviour behaviour)
         {
-            if (behaviour.gameObject.activeInHierarchy && !behaviour.destroyed)
+            return behaviour.gameObject.activeInHierarchy && !behaviour.destroyed;
+        }
+
+        // The message to the started behaviours of these objects that are still active.
+        private static void Run(List<GameObject> objects, string message)
+        {
+            foreach (MonoBehaviour behaviour in Behaviours(objects).Where(b => b.started && Active(b)))
             {
-                before();
                 Send(behaviour, message);
             }
         }

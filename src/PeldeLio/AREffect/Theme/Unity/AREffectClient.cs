@@ -67,6 +67,7 @@ namespace PeldeLio.AREffect.Theme.Unity
         public IEventListener EventListener;
 
         private AREffectPlatform platform;
+        private IntPtr statusPtr;
 
         public bool Enabled { get; private set; }
         public int CameraId { get; private set; }
@@ -84,6 +85,7 @@ namespace PeldeLio.AREffect.Theme.Unity
             //Reset listeners are counted for this scene only
             ResetNum = 0;
             ResetRequested = 0;
+            statusPtr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(AREffectPlatformStatus)));
             platform = new AREffectPlatformEditor();
             platform.SetClient(this);
             platform.SetListner(this);
@@ -101,6 +103,7 @@ namespace PeldeLio.AREffect.Theme.Unity
         void OnDestroy()
         {
             platform.OnDestroy();
+            Marshal.FreeHGlobal(statusPtr);
         }
 
         public void OnSurfaceCreated()
@@ -130,10 +133,8 @@ namespace PeldeLio.AREffect.Theme.Unity
             platform.HandleEvent();
 
             //AR Engine status
-            IntPtr ptr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(AREffectPlatformStatus)));
-            platform.GetStatus(ptr);
-            AREffectPlatformStatus status = (AREffectPlatformStatus)Marshal.PtrToStructure(ptr, typeof(AREffectPlatformStatus));
-            Marshal.FreeHGlobal(ptr);
+            platform.GetStatus(statusPtr);
+            AREffectPlatformStatus status = (AREffectPlatformStatus)Marshal.PtrToStructure(statusPtr, typeof(AREffectPlatformStatus));
 
             CameraId = status.CameraId;
             TargetFace = null;
@@ -153,7 +154,7 @@ namespace PeldeLio.AREffect.Theme.Unity
             }
             Recognition result = new Recognition();
             result.LandmarkCount = status.LandmarkCount;
-            result.Landmarks = status.Landmarks.Select(p => new Landmark { Position = p }).ToArray();
+            result.Landmarks = status.Landmarks.Take(status.LandmarkCount).Select(p => new Landmark { Position = p }).ToArray();
             RecognitionResult = result;
         }
 
