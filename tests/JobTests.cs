@@ -244,6 +244,9 @@ public class JobTests
         Frames(1);
         Assert.Equal(new Vector3(2, 2, 2), landmarks.transform.GetChild(0).position);
         Assert.Equal(Vector3.zero, landmarks.transform.GetChild(1).localScale);
+        App.GiveLandmarks(new Vector3[0]);
+        Frames(1);
+        Assert.Equal(Vector3.zero, landmarks.transform.GetChild(0).localScale);
         landmarks.SetShow(false);
         Assert.False(landmarks.transform.GetChild(0).gameObject.activeSelf);
     }

@@ -35,7 +35,7 @@ namespace PeldeLio.AREffect.Theme.Unity
 
             //ランドマークの数
             int find_num = Client.RecognitionResult.LandmarkCount;
-            if (showFlag && (find_num > 0))
+            if (showFlag)
             {
                 //ランドマーク数描画数を調整する
                 //RecognitionResultのランドマーク数が減っていれば、実際の表示数も
