@@ -8,7 +8,7 @@ namespace PeldeLio.AREffect.Theme.Unity
         public AudioClip[] SoundEffects;
         public float SoundFadeOutTime = 1.0f;
 
-        private AudioSource[] speaker;
+        private AudioSource[] speakers;
         private List<AudioSource> playingAudioList;
         private List<AudioSource> fadeAudioList;
         private bool fadeFlag;
@@ -18,7 +18,7 @@ namespace PeldeLio.AREffect.Theme.Unity
         // Use this for initialization
         void Start()
         {
-            this.speaker = this.GetComponents<AudioSource>();
+            this.speakers = this.GetComponents<AudioSource>();
 
             instance = this;
             playingAudioList = new List<AudioSource>();
@@ -95,7 +95,7 @@ namespace PeldeLio.AREffect.Theme.Unity
         {
             if (SoundEffects[index] != null)
             {
-                foreach (AudioSource speaker in this.speaker)
+                foreach (AudioSource speaker in this.speakers)
                 {
                     if (!speaker.isPlaying)
                     {
@@ -111,8 +111,8 @@ namespace PeldeLio.AREffect.Theme.Unity
 
         public void PlayOneShot(int index)
         {
-            speaker[0].volume = 1.0f;
-            this.speaker[0].PlayOneShot(SoundEffects[index]);
+            speakers[0].volume = 1.0f;
+            this.speakers[0].PlayOneShot(SoundEffects[index]);
         }
 
         public void StopAll()
