@@ -49,9 +49,8 @@ namespace PeldeLio.AREffect.Theme.Unity
                 }
                 for (int i = 0; i < find_num; ++i)
                 {
-                    int num = i;
                     //ランドマークの位置
-                    Vector3 pos = (Vector3)Client.RecognitionResult.Landmarks[num].Position;
+                    Vector3 pos = Client.RecognitionResult.Landmarks[i].Position;
 
                     if (i >= landmarkList.Count)
                     {
@@ -62,7 +61,7 @@ namespace PeldeLio.AREffect.Theme.Unity
                         landmarkList.Add(targetObject);
                     }
                     //描画物の位置・大きさ調整して表示
-                    landmarkList[i].transform.position = pos * (float)Client.WorldScale;
+                    landmarkList[i].transform.position = pos * Client.WorldScale;
                     landmarkList[i].transform.localScale = Vector3.one;
                 }
             }
