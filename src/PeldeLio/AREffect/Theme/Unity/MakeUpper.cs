@@ -30,7 +30,7 @@ namespace PeldeLio.AREffect.Theme.Unity
                 transform.GetChild(0).localRotation = Quaternion.Euler(new Vector3(0.0f, 180.0f, 0.0f));
                 transform.GetChild(0).localScale = Vector3.one;
             }
-            if (hide && this.gameObject.layer == 8) // visible then
+            if (hide && this.gameObject.layer == AREffectEffector.VisibleLayer)
             {
                 hide = false;
                 Reset();
