@@ -108,26 +108,26 @@ namespace PeldeLio.AREffect.Theme.Unity
         {
             // アスペクト比補正
             Vector2 pos = getTotalPosition(regionPoint);
-            Vector2 brow_pos = Vector2.zero;
+            Vector2 center = Vector2.zero;
             if (regionPoint.Length > 0)
             {
-                brow_pos = pos / regionPoint.Length;
+                center = pos / regionPoint.Length;
             }
-            brow_pos.x *= aspect;
-            targetObject.transform.position = new Vector3(brow_pos.x, brow_pos.y, targetFace.Size.y != 0.0f ? 10.0f / targetFace.Size.y : 0.0f);
+            center.x *= aspect;
+            targetObject.transform.position = new Vector3(center.x, center.y, targetFace.Size.y != 0.0f ? 10.0f / targetFace.Size.y : 0.0f);
         }
         private void setMakeObjectPosition(AREffectClient.Face.RegionPoint[] regionPoint1, AREffectClient.Face.RegionPoint[] regionPoint2, GameObject targetObject, AREffectClient.Face targetFace)
         {
             // アスペクト比補正
             Vector2 pos1 = getTotalPosition(regionPoint1);
             Vector2 pos2 = getTotalPosition(regionPoint2);
-            Vector2 brow_pos = Vector2.zero;
+            Vector2 center = Vector2.zero;
             if (regionPoint1.Length > 0 || regionPoint2.Length > 0)
             {
-                brow_pos = (pos1 + pos2) / (regionPoint1.Length + regionPoint2.Length);
+                center = (pos1 + pos2) / (regionPoint1.Length + regionPoint2.Length);
             }
-            brow_pos.x *= aspect;
-            targetObject.transform.position = new Vector3(brow_pos.x, brow_pos.y, targetFace.Size.y == 0.0f ? 0.0f : 10.0f / targetFace.Size.y);
+            center.x *= aspect;
+            targetObject.transform.position = new Vector3(center.x, center.y, targetFace.Size.y == 0.0f ? 0.0f : 10.0f / targetFace.Size.y);
         }
         private Vector2 getTotalPosition(AREffectClient.Face.RegionPoint[] regionPoint)
         {
