@@ -9,8 +9,6 @@ public class AsyncShowDialog : MonoBehaviour
 
     private bool _showDialogFlag;
 
-    public AsyncShowDialog () { }
-
     public void SetShowFlag () {
         _showDialogFlag = true;
     }
