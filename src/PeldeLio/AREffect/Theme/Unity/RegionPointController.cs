@@ -59,7 +59,7 @@ namespace PeldeLio.AREffect.Theme.Unity
                 {
                     GameObject targetObject = (GameObject)Instantiate(RegionPointObject);
                     targetObject.transform.parent = transform;
-                    targetObject.transform.localRotation = Quaternion.Euler(new Vector3(0.0f, 0.0f, 0.0f));
+                    targetObject.transform.localRotation = Quaternion.Euler(Vector3.zero);
                     targetObject.SetActive(true);
                     regionPointList.Add(targetObject);
                 }
