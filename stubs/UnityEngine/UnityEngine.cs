@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine, UnityEngine.UI, UnityEngine.Events, UnityEngine.EventSystems):
-// only the members the theme's scripts call, behaving as Unity does as far as the theme's jobs need,
+// only the members the theme's scripts call, behaving as Unity does as far as the theme needs,
 // and the little the host needs beside them (Engine.Frame, Engine.Clear, Input.Tap, GameObject.AsPrefab,
 // PlayerPrefs.Open, AudioSource.Playing). No physics, rendering, rotation maths or UI layout.
 using System;

@@ -6,12 +6,12 @@ using UnityEngine.UI;
 using Xunit;
 using EventType = PeldeLio.AREffect.Theme.Unity.AREffectClient.AREffectEvent.Type;
 
-// Each test builds the parts of the example's scene that its job needs and plays the host around them.
-public class JobTests
+// Each test builds the parts of the example's scene that it needs and plays the host around them.
+public class ThemeTests
 {
     private static readonly float aspect = 1920f / 1080;
 
-    public JobTests()
+    public ThemeTests()
     {
         Engine.Clear();
         PlayerPrefs.DeleteAll();
